@@ -24,6 +24,12 @@ namespace AvtoService
 		private string				sCopyBaseDir = "";
 
 		private string[,]			listCalendarEv = new string[0,0];	// Содержит события из Ежедневника
+
+		// Режимы convertDataVal
+		public enum CONVERT_TYPE
+			{
+			DateFromBase = 0		// yyMMdd -> yyyy/MM/dd
+			}
 		
 		public bool Initial()
 			{
