@@ -58,6 +58,7 @@ namespace AvtoService
 		private void initCollect()
 		{
 			treeView1.Nodes.Clear();
+			oSelTreeNode = null;
 
 			string sTypColl="";
 			string xpath="";
@@ -131,8 +132,6 @@ namespace AvtoService
 				}
 			}
 
-			// oSelTreeNode is never cleared before a rebuild, so after an edit or delete it can
-			// still point at a node from the cleared tree.
 			if(treeView1.Nodes.Count > 0)
 			{
 				if(oSelTreeNode != null)
