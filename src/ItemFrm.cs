@@ -129,9 +129,9 @@ namespace AvtoService
 			// label1
 			// 
 			this.label1.Font = new System.Drawing.Font("Tahoma", 7F, System.Drawing.FontStyle.Regular);
-			this.label1.Location = new System.Drawing.Point(0, 4);
+			this.label1.Location = new System.Drawing.Point(0, 2);
 			this.label1.Name = "label1";
-			this.label1.Size = new System.Drawing.Size(43, 11);
+			this.label1.Size = new System.Drawing.Size(43, 14);
 			this.label1.Text = "Дата:";
 			this.label1.TextAlign = System.Drawing.ContentAlignment.TopRight;
 			// 
@@ -149,9 +149,9 @@ namespace AvtoService
 			// label2
 			// 
 			this.label2.Font = new System.Drawing.Font("Tahoma", 7F, System.Drawing.FontStyle.Regular);
-			this.label2.Location = new System.Drawing.Point(120, 4);
+			this.label2.Location = new System.Drawing.Point(120, 2);
 			this.label2.Name = "label2";
-			this.label2.Size = new System.Drawing.Size(40, 11);
+			this.label2.Size = new System.Drawing.Size(40, 14);
 			this.label2.Text = "Км:";
 			this.label2.TextAlign = System.Drawing.ContentAlignment.TopRight;
 			// 
@@ -166,9 +166,9 @@ namespace AvtoService
 			// label3
 			// 
 			this.label3.Font = new System.Drawing.Font("Tahoma", 7F, System.Drawing.FontStyle.Bold);
-			this.label3.Location = new System.Drawing.Point(0, 24);
+			this.label3.Location = new System.Drawing.Point(0, 22);
 			this.label3.Name = "label3";
-			this.label3.Size = new System.Drawing.Size(43, 11);
+			this.label3.Size = new System.Drawing.Size(43, 14);
 			this.label3.Text = "Статья:";
 			this.label3.TextAlign = System.Drawing.ContentAlignment.TopRight;
 			// 
@@ -177,16 +177,16 @@ namespace AvtoService
 			this.txtName.Font = new System.Drawing.Font("Tahoma", 7F, System.Drawing.FontStyle.Regular);
 			this.txtName.Location = new System.Drawing.Point(43, 21);
 			this.txtName.Name = "txtName";
-			this.txtName.Size = new System.Drawing.Size(177, 18);
+			this.txtName.Size = new System.Drawing.Size(175, 18);
 			this.txtName.TabIndex = 2;
 			this.txtName.LostFocus += new System.EventHandler(this.txtName_LostFocus);
 			// 
 			// butArt
 			// 
 			this.butArt.Font = new System.Drawing.Font("Tahoma", 7F, System.Drawing.FontStyle.Regular);
-			this.butArt.Location = new System.Drawing.Point(221, 21);
+			this.butArt.Location = new System.Drawing.Point(219, 20);
 			this.butArt.Name = "butArt";
-			this.butArt.Size = new System.Drawing.Size(18, 18);
+			this.butArt.Size = new System.Drawing.Size(20, 20);
 			this.butArt.TabIndex = 10;
 			this.butArt.TabStop = false;
 			this.butArt.Text = "...";
@@ -195,9 +195,9 @@ namespace AvtoService
 			// label4
 			// 
 			this.label4.Font = new System.Drawing.Font("Tahoma", 7F, System.Drawing.FontStyle.Regular);
-			this.label4.Location = new System.Drawing.Point(0, 44);
+			this.label4.Location = new System.Drawing.Point(0, 42);
 			this.label4.Name = "label4";
-			this.label4.Size = new System.Drawing.Size(43, 11);
+			this.label4.Size = new System.Drawing.Size(43, 14);
 			this.label4.Text = "Цена:";
 			this.label4.TextAlign = System.Drawing.ContentAlignment.TopRight;
 			// 
@@ -212,9 +212,9 @@ namespace AvtoService
 			// label5
 			// 
 			this.label5.Font = new System.Drawing.Font("Tahoma", 7F, System.Drawing.FontStyle.Regular);
-			this.label5.Location = new System.Drawing.Point(120, 44);
+			this.label5.Location = new System.Drawing.Point(120, 42);
 			this.label5.Name = "label5";
-			this.label5.Size = new System.Drawing.Size(40, 11);
+			this.label5.Size = new System.Drawing.Size(40, 14);
 			this.label5.Text = "Кол-во:";
 			this.label5.TextAlign = System.Drawing.ContentAlignment.TopRight;
 			// 
@@ -229,9 +229,9 @@ namespace AvtoService
 			// label6
 			// 
 			this.label6.Font = new System.Drawing.Font("Tahoma", 7F, System.Drawing.FontStyle.Regular);
-			this.label6.Location = new System.Drawing.Point(90, 64);
+			this.label6.Location = new System.Drawing.Point(90, 62);
 			this.label6.Name = "label6";
-			this.label6.Size = new System.Drawing.Size(70, 11);
+			this.label6.Size = new System.Drawing.Size(70, 14);
 			this.label6.Text = "Остаток (л):";
 			this.label6.TextAlign = System.Drawing.ContentAlignment.TopRight;
 			// 
@@ -246,18 +246,18 @@ namespace AvtoService
 			// label7
 			// 
 			this.label7.Font = new System.Drawing.Font("Tahoma", 7F, System.Drawing.FontStyle.Regular);
-			this.label7.Location = new System.Drawing.Point(0, 84);
+			this.label7.Location = new System.Drawing.Point(0, 82);
 			this.label7.Name = "label7";
-			this.label7.Size = new System.Drawing.Size(43, 11);
+			this.label7.Size = new System.Drawing.Size(43, 14);
 			this.label7.Text = "Произв.:";
 			this.label7.TextAlign = System.Drawing.ContentAlignment.TopRight;
 			// 
 			// butProducer
 			// 
 			this.butProducer.Font = new System.Drawing.Font("Tahoma", 7F, System.Drawing.FontStyle.Regular);
-			this.butProducer.Location = new System.Drawing.Point(43, 81);
+			this.butProducer.Location = new System.Drawing.Point(43, 80);
 			this.butProducer.Name = "butProducer";
-			this.butProducer.Size = new System.Drawing.Size(196, 18);
+			this.butProducer.Size = new System.Drawing.Size(196, 20);
 			this.butProducer.TabIndex = 6;
 			this.butProducer.Text = "...";
 			this.butProducer.Click += new System.EventHandler(this.butProducer_Click);
@@ -265,18 +265,18 @@ namespace AvtoService
 			// label8
 			// 
 			this.label8.Font = new System.Drawing.Font("Tahoma", 7F, System.Drawing.FontStyle.Regular);
-			this.label8.Location = new System.Drawing.Point(0, 104);
+			this.label8.Location = new System.Drawing.Point(0, 102);
 			this.label8.Name = "label8";
-			this.label8.Size = new System.Drawing.Size(43, 11);
+			this.label8.Size = new System.Drawing.Size(43, 14);
 			this.label8.Text = "Место:";
 			this.label8.TextAlign = System.Drawing.ContentAlignment.TopRight;
 			// 
 			// butPlace
 			// 
 			this.butPlace.Font = new System.Drawing.Font("Tahoma", 7F, System.Drawing.FontStyle.Regular);
-			this.butPlace.Location = new System.Drawing.Point(43, 101);
+			this.butPlace.Location = new System.Drawing.Point(43, 100);
 			this.butPlace.Name = "butPlace";
-			this.butPlace.Size = new System.Drawing.Size(196, 18);
+			this.butPlace.Size = new System.Drawing.Size(196, 20);
 			this.butPlace.TabIndex = 7;
 			this.butPlace.Text = "...";
 			this.butPlace.Click += new System.EventHandler(this.butPlace_Click);
@@ -284,9 +284,9 @@ namespace AvtoService
 			// label9
 			// 
 			this.label9.Font = new System.Drawing.Font("Tahoma", 7F, System.Drawing.FontStyle.Regular);
-			this.label9.Location = new System.Drawing.Point(-1, 125);
+			this.label9.Location = new System.Drawing.Point(-1, 123);
 			this.label9.Name = "label9";
-			this.label9.Size = new System.Drawing.Size(44, 11);
+			this.label9.Size = new System.Drawing.Size(44, 14);
 			this.label9.Text = "коммент:";
 			this.label9.TextAlign = System.Drawing.ContentAlignment.TopRight;
 			// 
@@ -502,7 +502,6 @@ namespace AvtoService
 				}
 			}
 
-			vKeysFrm.FormBorderStyle = FormBorderStyle.FixedToolWindow;
 			if(vKeysFrm.ShowDialog() == DialogResult.OK)
 			{
 				for(int i = 0; i < vFields.Length; i++)
@@ -525,7 +524,6 @@ namespace AvtoService
 				vCollFrm.sCurItemLabl = "a";
 			}
 
-			vCollFrm.FormBorderStyle = FormBorderStyle.FixedToolWindow;
 			vCollFrm.ShowDialog();
 			if(!vCollFrm.cancelRez)
 			{
@@ -570,7 +568,6 @@ namespace AvtoService
 				vCollFrm.sCurItemLabl = vButton.Tag.ToString();
 			}
 
-			vCollFrm.FormBorderStyle = FormBorderStyle.FixedToolWindow;
 			vCollFrm.ShowDialog();
 			if(!vCollFrm.cancelRez)
 			{

@@ -258,7 +258,7 @@ namespace AvtoService
 			this.butEvFiltr.Font = new System.Drawing.Font("Tahoma", 7F, System.Drawing.FontStyle.Regular);
 			this.butEvFiltr.Location = new System.Drawing.Point(135, 1);
 			this.butEvFiltr.Name = "butEvFiltr";
-			this.butEvFiltr.Size = new System.Drawing.Size(96, 19);
+			this.butEvFiltr.Size = new System.Drawing.Size(96, 20);
 			this.butEvFiltr.TabIndex = 2;
 			this.butEvFiltr.Text = "...";
 			this.butEvFiltr.Click += new System.EventHandler(this.butEvFiltr_Click);
@@ -267,7 +267,7 @@ namespace AvtoService
 			// 
 			this.lvEvents.Columns.Add("Дата", 44, System.Windows.Forms.HorizontalAlignment.Left);
 			this.lvEvents.Columns.Add("Км", 44, System.Windows.Forms.HorizontalAlignment.Right);
-			this.lvEvents.Columns.Add("Статья", 96, System.Windows.Forms.HorizontalAlignment.Left);
+			this.lvEvents.Columns.Add("Статья", 80, System.Windows.Forms.HorizontalAlignment.Left);
 			this.lvEvents.Columns.Add("Сумма", 50, System.Windows.Forms.HorizontalAlignment.Right);
 			this.lvEvents.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
 				| System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
@@ -290,7 +290,7 @@ namespace AvtoService
 			// 
 			// lvRem
 			// 
-			this.lvRem.Columns.Add("Напоминание", 80, System.Windows.Forms.HorizontalAlignment.Left);
+			this.lvRem.Columns.Add("Напоминание", 66, System.Windows.Forms.HorizontalAlignment.Left);
 			this.lvRem.Columns.Add("Дата", 44, System.Windows.Forms.HorizontalAlignment.Left);
 			this.lvRem.Columns.Add("Км", 40, System.Windows.Forms.HorizontalAlignment.Right);
 			this.lvRem.Columns.Add("Цена", 36, System.Windows.Forms.HorizontalAlignment.Right);
@@ -349,7 +349,7 @@ namespace AvtoService
 			this.butStFiltr.Font = new System.Drawing.Font("Tahoma", 7F, System.Drawing.FontStyle.Regular);
 			this.butStFiltr.Location = new System.Drawing.Point(135, 1);
 			this.butStFiltr.Name = "butStFiltr";
-			this.butStFiltr.Size = new System.Drawing.Size(96, 19);
+			this.butStFiltr.Size = new System.Drawing.Size(96, 20);
 			this.butStFiltr.TabIndex = 2;
 			this.butStFiltr.Text = "...";
 			this.butStFiltr.Click += new System.EventHandler(this.butStFiltr_Click);
@@ -583,7 +583,6 @@ namespace AvtoService
 				vCollFrm.sCurItemLabl = sFiltr;
 			}
 
-			vCollFrm.FormBorderStyle = FormBorderStyle.FixedToolWindow;
 			vCollFrm.ShowDialog();
 			if(!vCollFrm.cancelRez)
 			{
@@ -597,7 +596,6 @@ namespace AvtoService
 			CollectFrm vCollFrm = new CollectFrm();
 			vCollFrm.objMyBase = objMyBase;
 			vCollFrm.sCurItemLabl = sTypColl;
-			vCollFrm.FormBorderStyle = FormBorderStyle.FixedToolWindow;
 			vCollFrm.ShowDialog();
 
 			// The editor changes the base at once, whatever button closes it.
@@ -616,7 +614,6 @@ namespace AvtoService
 			ItemFrm vItemFrm = new ItemFrm();
 			vItemFrm.objMyBase = objMyBase;
 			vItemFrm.sCurItemLabl = sID;
-			vItemFrm.FormBorderStyle = FormBorderStyle.FixedToolWindow;
 			vItemFrm.ShowDialog();
 			if(!vItemFrm.cancelRez)
 			{
@@ -629,7 +626,6 @@ namespace AvtoService
 			RemItemFrm vRemFrm = new RemItemFrm();
 			vRemFrm.objMyBase = objMyBase;
 			vRemFrm.sCurItemLabl = sID;
-			vRemFrm.FormBorderStyle = FormBorderStyle.FixedToolWindow;
 			vRemFrm.ShowDialog();
 			if(vRemFrm.mfRefrEvents)
 			{
@@ -764,7 +760,6 @@ namespace AvtoService
 		{
 			SettingsFrm vSetFrm = new SettingsFrm();
 			vSetFrm.objMyBase = objMyBase;
-			vSetFrm.FormBorderStyle = FormBorderStyle.FixedToolWindow;
 			vSetFrm.ShowDialog();
 			if(!vSetFrm.cancelRez)
 			{
