@@ -746,7 +746,7 @@ namespace AvtoService{
 						string s1 = txtEditFld.Text.Substring(0,iCurPos - delChars);
 						string s2 = txtEditFld.Text.Substring(iCurPos,txtEditFld.Text.Length - iCurPos);
 						txtEditFld.Text = s1 + s2;
-						txtEditFld.SelectionStart = iCurPos - delChars;
+						txtEditFld.Select(iCurPos - delChars, 0);
 					}
 				}
 				else{
