@@ -290,8 +290,8 @@ namespace AvtoService
 			// 
 			// lvRem
 			// 
-			this.lvRem.Columns.Add("Напоминание", 66, System.Windows.Forms.HorizontalAlignment.Left);
-			this.lvRem.Columns.Add("Дата", 44, System.Windows.Forms.HorizontalAlignment.Left);
+			this.lvRem.Columns.Add("Напоминание", 60, System.Windows.Forms.HorizontalAlignment.Left);
+			this.lvRem.Columns.Add("Дата", 50, System.Windows.Forms.HorizontalAlignment.Left);
 			this.lvRem.Columns.Add("Км", 40, System.Windows.Forms.HorizontalAlignment.Right);
 			this.lvRem.Columns.Add("Цена", 36, System.Windows.Forms.HorizontalAlignment.Right);
 			this.lvRem.Columns.Add("Накоплено", 36, System.Windows.Forms.HorizontalAlignment.Right);
