@@ -4075,11 +4075,12 @@ namespace AvtoService
 						iRemK = int.Parse(sPath);
 						}
 					}
-				if (int.Parse(sVal) >= int.Parse(sDateStart))
+				// Without a buy date there is no earlier point, and the period starts at its first event.
+				if (sVal.Length > 0 && int.Parse(sVal) >= int.Parse(sDateStart))
 					{
 					iOdomStart = iRemK;
 					}
-				else
+				else if (sVal.Length > 0)
 					{
 					iRemK = iOdomStart - iRemK;
 					TimeSpan nD = XmlConvert.ToDateTime(sDateStart, "yyMMdd") - XmlConvert.ToDateTime(sVal, "yyMMdd");

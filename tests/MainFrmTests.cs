@@ -63,6 +63,20 @@ namespace AvtoService.Tests
 		}
 
 		[Fact]
+		public void StatisticsWithoutBuyDateCountFromTheFirstEvent()
+		{
+			XMLDataBase db = StartBase();
+			db.objBase.SelectSingleNode("//car/buydate").InnerText = "";
+			db.objBase.SelectSingleNode("//car/lastdata/@odom").Value = "0";
+			int iKM = 0, iRub = 0;
+			float snNum = 0, snLKM = 0;
+			db.getStatByPer(D(-70), D(0), "a", ref iKM, ref iRub, ref snNum, ref snLKM);
+			// From the first event (11000 km) to today's reading (13000 km).
+			Assert.Equal(2000, iKM);
+			Assert.Equal(6500, iRub);
+		}
+
+		[Fact]
 		public void RemindersShowTheirState()
 		{
 			MainFrm frm = Start();
