@@ -413,20 +413,16 @@ namespace AvtoService
 
 		private void MainFrm_Load(object sender, System.EventArgs e)
 		{
-			objMyBase = new XMLDataBase();
-			objMyBase.Initial();
+			XMLDataBase vBase = new XMLDataBase();
+			vBase.Initial();
+			// The pickers are set before objMyBase, so their ValueChanged handlers neither store
+			// the dates back nor fill the pages; that is done once below.
+			setDatePicker(dateEv1, vBase.getEventsData1());
+			setDatePicker(dateEv2, vBase.getEventsData2());
+			setDatePicker(dateSt1, vBase.getStatData1());
+			setDatePicker(dateSt2, vBase.getStatData2());
+			objMyBase = vBase;
 			calcPrognos();
-
-			// The pickers' ValueChanged handlers store both dates of the period, so all four are
-			// read before the first one is set.
-			string sEv1 = objMyBase.getEventsData1();
-			string sEv2 = objMyBase.getEventsData2();
-			string sSt1 = objMyBase.getStatData1();
-			string sSt2 = objMyBase.getStatData2();
-			setDatePicker(dateEv1, sEv1);
-			setDatePicker(dateEv2, sEv2);
-			setDatePicker(dateSt1, sSt1);
-			setDatePicker(dateSt2, sSt2);
 			butEvFiltr.Text = getFiltrCaption(objMyBase.getEventsFiltr());
 			butStFiltr.Text = getFiltrCaption(objMyBase.getStatFiltr());
 

@@ -88,11 +88,6 @@ namespace AvtoService.Tests
 			return (T)obj.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(obj);
 		}
 
-		public static void Set(object obj, string name, object value)
-		{
-			obj.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(obj, value);
-		}
-
 		public static object Call(object obj, string name, params object[] args)
 		{
 			return obj.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(obj, args);
