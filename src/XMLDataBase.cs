@@ -2580,7 +2580,7 @@ namespace AvtoService
 				sDate = "";
 				if (objBase.SelectSingleNode("//odomstart") != null && objBase.SelectSingleNode("//buydate") != null)
 					{
-					iBefOdom = Convert.ToInt32(objBase.SelectSingleNode("//odomstart").InnerText);
+					iBefOdom = Convert.ToInt32(getOdomstart());
 					sDate = objBase.SelectSingleNode("//buydate").InnerText;
 					}
 				else
@@ -2696,7 +2696,7 @@ namespace AvtoService
 				sDate = "";
 				if (objBase.SelectSingleNode("//odomstart") != null && objBase.SelectSingleNode("//buydate") != null)
 					{
-					iBefOdom = Convert.ToInt32(objBase.SelectSingleNode("//odomstart").InnerText);
+					iBefOdom = Convert.ToInt32(getOdomstart());
 					sDate = objBase.SelectSingleNode("//buydate").InnerText;
 					}
 				else

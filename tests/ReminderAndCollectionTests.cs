@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Windows.Forms;
 using System.Xml;
 using AvtoService;
@@ -35,6 +36,67 @@ namespace AvtoService.Tests
 			// The repeat of 6 months moves the reminder on.
 			Assert.Equal(DateTime.Today.AddDays(3).AddMonths(6).ToString("yyMMdd"),
 				db.objBase.SelectSingleNode("//rem[@id='r3']/@date").Value);
+		}
+
+		static string NewReminder(XMLDataBase db, Action<RemItemFrm> fill)
+		{
+			RemItemFrm frm = new RemItemFrm();
+			frm.objMyBase = db;
+			frm.sCurItemLabl = "";
+			frm.Show();
+			fill(frm);
+			frm.Close();
+			return frm.sCurItemLabl;
+		}
+
+		[Fact]
+		public void RemindersOnANewBaseGetForecasts()
+		{
+			// Neither base.xml nor a backup copy: Initial builds a new base, its odomstart empty.
+			string sBackup = "/My Documents/base.xml";
+			string sKept = File.Exists(sBackup) ? File.ReadAllText(sBackup) : null;
+			if (sKept != null)
+			{
+				File.Delete(sBackup);
+			}
+			File.Delete(Path.Combine(ProgramDir, "base.xml"));
+			try
+			{
+				XMLDataBase db = new XMLDataBase();
+				db.Initial();
+				Assert.Equal("", db.objBase.SelectSingleNode("//odomstart").InnerText);
+
+				string sByDate = NewReminder(db, frm =>
+				{
+					Get<TextBox>(frm, "txtName").Text = "страховка";
+					Get<DateTimePicker>(frm, "dateRem").Value = DateTime.Today.AddDays(10);
+					Click(frm, "dateRem_GotFocus");
+				});
+				string sByKm = NewReminder(db, frm =>
+				{
+					Get<TextBox>(frm, "txtName").Text = "ТО";
+					Get<RadioButton>(frm, "radioKM").Checked = true;
+					Get<TextBox>(frm, "txtKMrem").Text = "5000";
+					Call(frm, "txtKMrem_KeyUp", null, null);
+					Click(frm, "txtKMrem_LostFocus");
+				});
+
+				// With no events the forecasts run at 60 km a day from 0 km today.
+				string sName = "", sDate = "";
+				int iOdom = 0, iCoast = 0, iAccum = 0;
+				byte bCalc = 0, bState = 0;
+				Assert.True(db.getRemRec(sByDate, ref sName, ref sDate, ref iOdom, ref bCalc, ref iCoast, ref iAccum, ref bState));
+				Assert.Equal("страховка " + DateTime.Today.AddDays(10).ToString("dd.MM.yy") + " 600", sName + " " + sDate + " " + iOdom);
+				Assert.True(db.getRemRec(sByKm, ref sName, ref sDate, ref iOdom, ref bCalc, ref iCoast, ref iAccum, ref bState));
+				Assert.Equal("ТО " + DateTime.Today.AddDays(83).ToString("dd.MM.yy") + " 5000", sName + " " + sDate + " " + iOdom);
+			}
+			finally
+			{
+				if (sKept != null)
+				{
+					File.WriteAllText(sBackup, sKept);
+				}
+			}
 		}
 
 		[Fact]
