@@ -1960,7 +1960,7 @@ namespace AvtoService
 			try
 				{
 				sData = objRem.SelectSingleNode("cost").Attributes["val"].Value.ToString();
-				iCoast = int.Parse(sData);
+				iCoast = (int)XmlConvert.ToSingle(sData);
 				}
 			catch {}
 
@@ -2026,7 +2026,7 @@ namespace AvtoService
 			try
 				{
 				sData = objRem.SelectSingleNode("cost").Attributes["val"].Value.ToString();
-				iCoast = int.Parse(sData);
+				iCoast = (int)XmlConvert.ToSingle(sData);
 				}
 			catch {}
 
@@ -2425,7 +2425,7 @@ namespace AvtoService
 			if (fCalendar)
 				{
 				sPath = "true";
-				sVal = getCalendarSubject(sRemName, int.Parse(snCoast.ToString()));
+				sVal = getCalendarSubject(sRemName, (int)snCoast);
 				try
 					{
 					objRem.SelectSingleNode("calendar").Attributes.GetNamedItem("en").Value = sPath;

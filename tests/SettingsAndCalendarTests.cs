@@ -61,8 +61,11 @@ namespace AvtoService.Tests
 			Assert.Equal(new[] { "ТО (3000р) " + D(5) + " CarMan" }, Calendar());
 			Assert.NotNull(db.objBase.SelectSingleNode("//rem[@id='" + sID + "']/calendar[@en='true']"));
 
-			db.setRemRec(sID, "ТО", "", D(9), 0, 3000, "", 0, "", true);
+			db.setRemRec(sID, "ТО", "", D(9), 0, 3000.5f, "", 0, "", true);
 			Assert.Equal(new[] { "ТО (3000р) " + D(9) + " CarMan" }, Calendar());
+			string sName = "", sDate = ""; int iOdom = 0, iCoast = 0, iAccum = 0; byte bCalc = 0, bState = 0;
+			db.getRemRec(sID, ref sName, ref sDate, ref iOdom, ref bCalc, ref iCoast, ref iAccum, ref bState);
+			Assert.Equal(3000, iCoast);
 
 			db.setRemRec("", "мойка", "", D(2), 0, 0, "", 0, "", true);
 			db.delRemItem(sID);
