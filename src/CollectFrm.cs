@@ -59,6 +59,7 @@ namespace AvtoService
 		{
 			treeView1.Nodes.Clear();
 			oSelTreeNode = null;
+			sLastCheckShift = "";
 
 			string sTypColl="";
 			string xpath="";
@@ -419,7 +420,7 @@ namespace AvtoService
 			{
 				if(this.treeView1.SelectedNode.Tag != null)
 				{
-					// The shift state is queried only when the selected id changes.
+					// The shift state is queried only when the selected id changes or the tree was rebuilt.
 					if(this.treeView1.SelectedNode.Tag.ToString() != sLastCheckShift)
 					{
 						changeEnabledMenuShift(this.treeView1.SelectedNode.Tag.ToString());
@@ -490,7 +491,7 @@ namespace AvtoService
 		{
 			// Up and Down pass the same codes 2 and 4 that checkCollectItemShiftEnabl returns for
 			// each direction.
-			if(this.treeView1.SelectedNode.Tag != null)
+			if(this.treeView1.SelectedNode != null && this.treeView1.SelectedNode.Tag != null)
 			{
 				this.sCurItemLabl = this.treeView1.SelectedNode.Tag.ToString();
 				this.objMyBase.shiftCollectItem(sCurItemLabl, 2);
@@ -503,7 +504,7 @@ namespace AvtoService
 		/// </summary>
 		private void mnuColShiftDown_Click(object sender, System.EventArgs e)
 		{
-			if(this.treeView1.SelectedNode.Tag != null)
+			if(this.treeView1.SelectedNode != null && this.treeView1.SelectedNode.Tag != null)
 			{
 				this.sCurItemLabl = this.treeView1.SelectedNode.Tag.ToString();
 				this.objMyBase.shiftCollectItem(sCurItemLabl, 4);

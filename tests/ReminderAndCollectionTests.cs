@@ -161,6 +161,22 @@ namespace AvtoService.Tests
 				sOrder += node.Attributes["id"].Value + " ";
 			}
 			Assert.Equal("a4 a1 a2 ", sOrder);
+
+			// An empty collection lists nothing, so the shift menu has nothing to move.
+			db.delCollectItem("pl1");
+			CollectFrm frm = new CollectFrm();
+			frm.objMyBase = db;
+			frm.sCurItemLabl = "pl";
+			frm.Show();
+			try
+			{
+				Click(frm, "mnuColShiftUp_Click");
+				Click(frm, "mnuColShiftDown_Click");
+			}
+			finally
+			{
+				frm.Close();
+			}
 		}
 	}
 }
