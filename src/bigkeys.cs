@@ -133,6 +133,7 @@ namespace AvtoService{
 						for(byte j = 0; j < bNumOfRows; j++){
 							g.DrawEllipse(_blackPen,j*oneTextBoxWidth,i*oneTextBoxHeight,oneTextBoxWidth,oneTextBoxHeight);
 							string sVal = getButVal(j,i);
+							_blueBrush.Dispose();
 							if(sVal == "<-" || sVal == "12" || sVal == "ab" || sVal == "аб" || sVal == "AB" || sVal == "АБ"){
 								_blueBrush = new SolidBrush(Color.Red);
 							}
@@ -166,7 +167,8 @@ namespace AvtoService{
 					Font ft = new Font(FontFamily.GenericSerif,iFontSize,FontStyle.Bold);
 					g.DrawEllipse(_redPen,mbButX*oneTextBoxWidth,mbButY*oneTextBoxHeight,oneTextBoxWidth,oneTextBoxHeight);
 					string sVal = getButVal(mbButX,mbButY);
-					if(sVal == "<-" || sVal == "^" || (sVal == "v" && mbButX > 1) || sVal == "12" || sVal == "ab" || sVal == "аб"){
+					if(sVal == "<-" || sVal == "^" || (sVal == "v" && mbButX > 1) || sVal == "12" || sVal == "ab" || sVal == "аб" || sVal == "AB" || sVal == "АБ"){
+						_blueBrush.Dispose();
 						_blueBrush = new SolidBrush(Color.Red);
 					}
 					float xBut = mbButX*oneTextBoxWidth + (oneTextBoxWidth - iFontSize)/1.75f;
@@ -178,6 +180,7 @@ namespace AvtoService{
 					ft.Dispose();
 					_blueBrush.Dispose();
 					_redPen.Dispose();
+					map.Dispose();
 				}
 			}
 		}
@@ -206,13 +209,14 @@ namespace AvtoService{
 			int xMouse = e.X;
 			int yMouse = e.Y;
 			getCoordPushBut(ref xMouse,ref yMouse);
-			// The key processed is the one recorded at MouseDown, not the cell under the release
-			// point.
-			if((byte)xMouse == mbButX || (byte)yMouse == mbButY){
+			// The key is typed only when the release is on the key pressed at MouseDown; the full
+			// redraw then clears its highlight.
+			if((byte)xMouse == mbButX && (byte)yMouse == mbButY){
 				processPushButton(getButVal(mbButX,mbButY));
 			}
 			mbButX = 255;
 			mbButY = 255;
+			mPanel.Invalidate();
 		}
 
 		private void mnuCancel_Click(object sender, System.EventArgs e)

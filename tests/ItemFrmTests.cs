@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.Windows.Forms;
 using System.Xml;
 using AvtoService;
@@ -149,6 +150,16 @@ namespace AvtoService.Tests
 				Call(keys, "processPushButton", "<-");
 				Call(keys, "processPushButton", "7");
 				Assert.Equal("175", txt.Text);
+
+				// A tap on "7" types it and redraws the whole pad, so the pressed key's highlight goes.
+				Panel pad = Get<Panel>(keys, "mPanel");
+				MouseEventArgs tap = new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0);
+				Call(keys, "mPanel_MouseDown", pad, tap);
+				Rectangle redrawn = Rectangle.Empty;
+				pad.Invalidated += (s, e) => redrawn = e.InvalidRect;
+				Call(keys, "mPanel_MouseUp", pad, tap);
+				Assert.Equal("1775", txt.Text);
+				Assert.Equal(pad.ClientRectangle, redrawn);
 			}
 			finally
 			{
