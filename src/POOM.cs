@@ -43,10 +43,12 @@ namespace AvtoService
             }
             catch (Exception E)
             {
-                // On failure the object is left half built; app may be null here, in which case
-                // Logoff throws out of the constructor.
+                // On failure the object is left half built; app is null when creating it failed.
                 MessageBox.Show(E.ToString());
-                app.Logoff();
+                if (app != null)
+                {
+                    app.Logoff();
+                }
                 return;
             }
         }
