@@ -361,7 +361,8 @@ namespace AvtoService
 				catch {}
 				}
 
-			// The calendar is synced after the file is written, from the snapshot taken at load.
+			// The calendar is synced after the file is written, from the snapshot taken at load or
+			// at the last save.
 			resaveCalendarEvents();
 			}
 		
@@ -1535,8 +1536,7 @@ namespace AvtoService
 				snSum = float.Parse(sSum, nf);
 				try
 					{
-					sSum = oxCurRec.SelectSingleNode("cost").Attributes["num"].Value.ToString();
-					float iNum = float.Parse(sSum, nf);
+					float iNum = float.Parse(oxCurRec.SelectSingleNode("cost").Attributes["num"].Value.ToString(), nf);
 					// The unit price is multiplied by the quantity only when the price exceeds 1.
 					// Example: 45.5 × 40 litres gives 1820. A missing quantity leaves the price as
 					// the sum.
@@ -4416,6 +4416,8 @@ namespace AvtoService
 						catch {}
 						}
 					poomOL.logOff();
+					// The snapshot now holds what the calendar holds, for the next save.
+					readCalendarEvents();
 					}
 				}
 			}
