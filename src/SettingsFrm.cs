@@ -94,8 +94,8 @@ namespace AvtoService
 		{
 			string rezVal;
 			rezVal = objMyBase.getCarname();
-			// An empty stored value leaves the designer's default text in the box, and that text
-			// is saved on close like any other input.
+			// An empty stored value leaves the designer's default text in the box; the hints of
+			// the four text fields are not saved back.
 			if( rezVal.Length > 0)
 					txtCarName.Text = rezVal;
 
@@ -142,21 +142,21 @@ namespace AvtoService
 		{
 			string rezVal;
 			rezVal = txtCarName.Text;
-			// Empty boxes are skipped, so clearing a field never erases the value already stored
-			// in the base.
-			if( rezVal.Length > 0)
+			// Empty boxes and untouched hints are skipped, so clearing a field never erases the
+			// value already stored in the base.
+			if( rezVal.Length > 0 && rezVal != "Название (год выпуска)")
 				objMyBase.setCarname( rezVal);
 
 			rezVal = txtGN.Text;
-			if( rezVal.Length > 0)
+			if( rezVal.Length > 0 && rezVal != "гос номер")
 				objMyBase.setLicplate( rezVal);
 			
 			rezVal = txtVIN.Text;
-			if( rezVal.Length > 0)
+			if( rezVal.Length > 0 && rezVal != "номер кузова")
 				objMyBase.setVIN( rezVal);
 
 			rezVal = txtComment.Text;
-			if( rezVal.Length > 0)
+			if( rezVal.Length > 0 && rezVal != "Любые данные")
 				objMyBase.setOtherInf( rezVal);
 			
 			// Always six digits, e.g. 15 March 2012 becomes "120315", so this length check always
