@@ -542,6 +542,7 @@ namespace AvtoService
 
 				butArtCaption();
 			}
+			vCollFrm.Dispose();
 		}
 
 		private void butProducer_Click(object sender, System.EventArgs e)

@@ -144,6 +144,7 @@ namespace AvtoService
                     butParent.Text = "...";
                 }
             }
+            collectFrm.Dispose();
         }
 
         #endregion Methods

@@ -509,6 +509,7 @@ namespace AvtoService
 
 				butArtCaption(); 
 			}
+			vCollFrm.Dispose();
 		}
 
 		private void mnuCancel_Click(object sender, System.EventArgs e)
@@ -540,6 +541,7 @@ namespace AvtoService
 
 			vArtFrm.FormBorderStyle = FormBorderStyle.FixedToolWindow;
             vArtFrm.ShowDialog();
+			vArtFrm.Dispose();
 
 			if(txtRepNum.Text.Length > 0)
 			{
