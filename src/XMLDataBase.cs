@@ -1536,7 +1536,8 @@ namespace AvtoService
 				snSum = float.Parse(sSum, nf);
 				try
 					{
-					float iNum = float.Parse(oxCurRec.SelectSingleNode("cost").Attributes["num"].Value.ToString(), nf);
+					sSum = oxCurRec.SelectSingleNode("cost").Attributes["num"].Value.ToString();
+					float iNum = float.Parse(sSum, nf);
 					// The unit price is multiplied by the quantity only when the price exceeds 1.
 					// Example: 45.5 × 40 litres gives 1820. A missing quantity leaves the price as
 					// the sum.
@@ -1546,9 +1547,10 @@ namespace AvtoService
 						}
 					}
 				catch {}
-				// Convert.ToInt32 rounds half to even, so 1820.5 becomes 1820. A sum of 0 or less
-				// returns the raw val string unchanged.
+				// Convert.ToInt32 rounds half to even, so 1820.5 becomes 1820; a price under 0.5
+				// gives "0". Without a cost the result is empty.
 				iSum = Convert.ToInt32(snSum);
+				sSum = iSum.ToString();
 				}
 			catch {}
 			if (iSum > 0)

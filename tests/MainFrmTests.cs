@@ -74,6 +74,13 @@ namespace AvtoService.Tests
 			// From the first event (11000 km) to today's reading (13000 km).
 			Assert.Equal(2000, iKM);
 			Assert.Equal(6500, iRub);
+
+			// A price that rounds to 0 adds 0, not its quantity.
+			db.objBase.SelectSingleNode("//event[@id='e3']/cost/@val").Value = "0.4";
+			((XmlElement)db.objBase.SelectSingleNode("//event[@id='e3']/cost")).SetAttribute("num", "2");
+			iRub = 0;
+			db.getStatByPer(D(-70), D(0), "a", ref iKM, ref iRub, ref snNum, ref snLKM);
+			Assert.Equal(4500, iRub);
 		}
 
 		[Fact]
