@@ -92,31 +92,30 @@ namespace AvtoService{
 
 		private void mPanel_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
 		{
-			int oneTextBoxWidth = 4;
-			int oneTextBoxHeight = 4;
-			byte bNumOfCols = 0;
+			int oneButWidth = 4;
+			int oneButHeight = 4;
 			byte bNumOfRows = 0;
+			byte bNumOfCols = 0;
 			int iFontSize = 0;
 			if(mbMode == 0 || mbMode == 1){
 				iFontSize = 15;
-				bNumOfCols = 4;
 				bNumOfRows = 4;
+				bNumOfCols = 4;
 			}
 			else if(mbMode == 2 || mbMode == 3){
 				iFontSize = 15;
-				bNumOfCols = 6;
 				bNumOfRows = 6;
+				bNumOfCols = 6;
 			}
 			else if(mbMode == 4 || mbMode == 5){
 				iFontSize = 15;
-				bNumOfCols = 5;
-				bNumOfRows = 6;
+				bNumOfRows = 5;
+				bNumOfCols = 6;
 			}
-			// bNumOfRows counts keys across and bNumOfCols counts keys down, matching the grid in
-			// getCoordPushBut. A 240x239 panel in a Latin layout gives cells of 240/6=40 by
-			// 239/5=47.
-			oneTextBoxWidth = mPanel.Width/bNumOfRows;
-			oneTextBoxHeight = mPanel.Height/bNumOfCols;
+			// The grid matches the one in getCoordPushBut. A 240x239 panel in a Latin layout gives
+			// cells of 240/6=40 by 239/5=47.
+			oneButWidth = mPanel.Width/bNumOfCols;
+			oneButHeight = mPanel.Height/bNumOfRows;
 			Bitmap map = new Bitmap(mPanel.Width,mPanel.Height);
 			// A full redraw is drawn into an off-screen bitmap and copied in one step. A pressed
 			// key is drawn bold with a red outline, clipped to the rectangle MouseDown
@@ -127,34 +126,34 @@ namespace AvtoService{
 					Color c = SystemColors.Window;
 					g.Clear(c);
 					Pen _blackPen = new Pen(Color.Black);
-					SolidBrush _blueBrush = new SolidBrush(Color.Blue);
+					SolidBrush _labelBrush = new SolidBrush(Color.Blue);
 					Font ft = new Font(FontFamily.GenericSerif,iFontSize,FontStyle.Regular);
-					for(byte i = 0; i < bNumOfCols; i++){
-						for(byte j = 0; j < bNumOfRows; j++){
-							g.DrawEllipse(_blackPen,j*oneTextBoxWidth,i*oneTextBoxHeight,oneTextBoxWidth,oneTextBoxHeight);
+					for(byte i = 0; i < bNumOfRows; i++){
+						for(byte j = 0; j < bNumOfCols; j++){
+							g.DrawEllipse(_blackPen,j*oneButWidth,i*oneButHeight,oneButWidth,oneButHeight);
 							string sVal = getButVal(j,i);
-							_blueBrush.Dispose();
+							_labelBrush.Dispose();
 							if(sVal == "<-" || sVal == "12" || sVal == "ab" || sVal == "аб" || sVal == "AB" || sVal == "АБ"){
-								_blueBrush = new SolidBrush(Color.Red);
+								_labelBrush = new SolidBrush(Color.Red);
 							}
 							else{
-								_blueBrush = new SolidBrush(Color.Blue);
+								_labelBrush = new SolidBrush(Color.Blue);
 							}
 							// The divisors place the label inside the ellipse, and two-character
 							// labels use a smaller divisor so they start further left. With a
 							// 60-pixel cell and font 15, one character starts 45/1.75≈25.7 pixels
 							// in and two characters 45/2.5=18.
-							float xBut = j*oneTextBoxWidth + (oneTextBoxWidth - iFontSize)/1.75f;
-							float yBut = i*oneTextBoxHeight + (oneTextBoxHeight - iFontSize)/2.5f;
+							float xBut = j*oneButWidth + (oneButWidth - iFontSize)/1.75f;
+							float yBut = i*oneButHeight + (oneButHeight - iFontSize)/2.5f;
 							if(sVal.Length == 2){
-								xBut = j*oneTextBoxWidth + (oneTextBoxWidth - iFontSize)/2.5f;
+								xBut = j*oneButWidth + (oneButWidth - iFontSize)/2.5f;
 							}
-							g.DrawString(sVal,ft,_blueBrush,xBut,yBut);
+							g.DrawString(sVal,ft,_labelBrush,xBut,yBut);
 						}
 					}
 					e.Graphics.DrawImage(map,0,0);
 					ft.Dispose();
-					_blueBrush.Dispose();
+					_labelBrush.Dispose();
 					_blackPen.Dispose();
 					map.Dispose();
 				}
@@ -163,22 +162,22 @@ namespace AvtoService{
 				using(Graphics g = e.Graphics)
 				{
 					Pen _redPen = new Pen(Color.Red);
-					SolidBrush _blueBrush = new SolidBrush(Color.Blue);
+					SolidBrush _labelBrush = new SolidBrush(Color.Blue);
 					Font ft = new Font(FontFamily.GenericSerif,iFontSize,FontStyle.Bold);
-					g.DrawEllipse(_redPen,mbButX*oneTextBoxWidth,mbButY*oneTextBoxHeight,oneTextBoxWidth,oneTextBoxHeight);
+					g.DrawEllipse(_redPen,mbButX*oneButWidth,mbButY*oneButHeight,oneButWidth,oneButHeight);
 					string sVal = getButVal(mbButX,mbButY);
 					if(sVal == "<-" || sVal == "^" || (sVal == "v" && mbButX > 1) || sVal == "12" || sVal == "ab" || sVal == "аб" || sVal == "AB" || sVal == "АБ"){
-						_blueBrush.Dispose();
-						_blueBrush = new SolidBrush(Color.Red);
+						_labelBrush.Dispose();
+						_labelBrush = new SolidBrush(Color.Red);
 					}
-					float xBut = mbButX*oneTextBoxWidth + (oneTextBoxWidth - iFontSize)/1.75f;
-					float yBut = mbButY*oneTextBoxHeight + (oneTextBoxHeight - iFontSize)/2.5f;
+					float xBut = mbButX*oneButWidth + (oneButWidth - iFontSize)/1.75f;
+					float yBut = mbButY*oneButHeight + (oneButHeight - iFontSize)/2.5f;
 					if(sVal.Length == 2){
-						xBut = mbButX*oneTextBoxWidth + (oneTextBoxWidth - iFontSize)/2.5f;
+						xBut = mbButX*oneButWidth + (oneButWidth - iFontSize)/2.5f;
 					}
-					g.DrawString(sVal,ft,_blueBrush,xBut,yBut);
+					g.DrawString(sVal,ft,_labelBrush,xBut,yBut);
 					ft.Dispose();
-					_blueBrush.Dispose();
+					_labelBrush.Dispose();
 					_redPen.Dispose();
 					map.Dispose();
 				}
