@@ -355,7 +355,7 @@ namespace AvtoService
 		private void initNewItem()
 		{
 			dateItem.Value = DateTime.Today;
-			txtKM.Text = (objMyBase.miCurrOdom).ToString();
+			txtKM.Text = objMyBase.miCurrOdom.ToString();
 			txtName.Text = msArtName;
 			if(msArtID.Length > 0)
 			{

@@ -227,7 +227,7 @@ namespace AvtoService
             this.txtCost.Name = "txtCost";
             this.txtCost.Size = new System.Drawing.Size(49, 18);
             this.txtCost.TabIndex = 1;
-            this.txtCost.LostFocus += new System.EventHandler(this.textCoast_LostFocus);
+            this.txtCost.LostFocus += new System.EventHandler(this.txtCost_LostFocus);
             this.txtCost.KeyUp += new System.Windows.Forms.KeyEventHandler(this.txtCost_KeyUp);
             // 
             // label1
@@ -581,7 +581,7 @@ namespace AvtoService
 		{
 			msActiveCtrl = "txtCost";
 		}
-		private void textCoast_LostFocus(object sender, System.EventArgs e)
+		private void txtCost_LostFocus(object sender, System.EventArgs e)
 		{
 			if(msActiveCtrl == "txtCost")
 			{
@@ -671,7 +671,7 @@ namespace AvtoService
 			}
 			if(vArtikulID.Length>0)
 			{
-				butArt.Tag = (object)vArtikulID;
+				butArt.Tag = vArtikulID;
 			}
 			if(vCost>0)
 			{
@@ -699,7 +699,7 @@ namespace AvtoService
 
 				//определяем одометр
                 vRemEventOdom = objMyBase.calcCurOdom(dateRem.Value.ToString());
-				txtKMrem.Text = (vRemEventOdom).ToString();
+				txtKMrem.Text = vRemEventOdom.ToString();
 				txtKMrem.Enabled = false;
 			}
 			else
@@ -708,7 +708,7 @@ namespace AvtoService
 				radioKM.Checked = true;
 				if(vRemEventOdom>0)
 				{
-					txtKMrem.Text = (vRemEventOdom).ToString();
+					txtKMrem.Text = vRemEventOdom.ToString();
 				}
 
 				
@@ -750,7 +750,7 @@ namespace AvtoService
 			//по умолчанию - сработать по ДАТЕ и не сработано ПО КМ
 			radioDate.Checked = true;
 			// New reminders start in date mode with the current odometer filled in.
-			txtKMrem.Text = (objMyBase.miCurrOdom).ToString();
+			txtKMrem.Text = objMyBase.miCurrOdom.ToString();
 
 		}
 
@@ -972,7 +972,7 @@ namespace AvtoService
 		private void calcOdom()
 		{
 			int vCurOdom = objMyBase.calcCurOdom(dateRem.Value.ToString());
-			txtKMrem.Text = (vCurOdom).ToString();
+			txtKMrem.Text = vCurOdom.ToString();
 		}
 
 
@@ -997,7 +997,7 @@ namespace AvtoService
 							vDelta = Convert.ToInt32(txtKMrem.Text);
 							vDelta = vDelta + vRepNum;
 				
-							txtKMrem.Text = (vDelta).ToString();
+							txtKMrem.Text = vDelta.ToString();
 							txtKMrem.SelectAll();
 							txtKMrem.Focus();
 
