@@ -1537,13 +1537,13 @@ namespace AvtoService
 				try
 					{
 					sSum = oxCurRec.SelectSingleNode("cost").Attributes["num"].Value.ToString();
-					float iNum = float.Parse(sSum, nf);
+					float snNum = float.Parse(sSum, nf);
 					// The unit price is multiplied by the quantity only when the price exceeds 1.
 					// Example: 45.5 × 40 litres gives 1820. A missing quantity leaves the price as
 					// the sum.
 					if (snSum > 1)
 						{
-						snSum *= iNum;
+						snSum *= snNum;
 						}
 					}
 				catch {}
@@ -1737,8 +1737,7 @@ namespace AvtoService
 			string sDate = oxCurRec.Attributes["date"].Value.ToString();
 			if (sDate.Length == 0)
 				{
-				DateTime dValue = DateTime.Today;
-				sDate = dValue.ToString("yyMMdd");
+				sDate = DateTime.Today.ToString("yyMMdd");
 				}
 
 			// Events under main are kept newest first. This query finds the first event that is no
@@ -2002,7 +2001,7 @@ namespace AvtoService
 			try
 				{
 				sDate = objRem.Attributes["date"].Value.ToString();
-				sDate = convertDataVal(sDate, 0);
+				sDate = convertDataVal(sDate, (int)CONVERT_TYPE.DateFromBase);
 				iOdom = calcCurOdom(sDate);
 				bCalc = 1;
 				}
@@ -2840,13 +2839,11 @@ namespace AvtoService
 					msnCurrFuel = snLastFuel;
 					if (miCurrOdom > iLastOdom)
 						{
-						float snTmpFu = 0;
-						snTmpFu = snLastFuel;
 						iTotalKm = miCurrOdom - iLastOdom;
 						// Fuel left = last known fuel − km since then × l/km. Example: 30 l − 200
 						// km × 0.08 = 14 l.
 						msnCurrFuel = iTotalKm * snLitrKm;		// Истратить топливо на пройденный путь
-						msnCurrFuel = snTmpFu - msnCurrFuel;
+						msnCurrFuel = snLastFuel - msnCurrFuel;
 						if (msnCurrFuel < 0)
 							{
 							msnCurrFuel = 0.001f;
@@ -4402,14 +4399,12 @@ namespace AvtoService
 							DateTime dDateTime = DateTime.Parse(sNewDate);
 							sNewDate = dDateTime.ToString("yyMMdd");
 							}
-						DateTime dValue;
 						try
 							{
 							// The parse only checks that the new date is a valid yyMMdd. On
 							// failure the catch skips this item, and the remaining ones are still
 							// processed.
-							dValue = DateTime.ParseExact(sNewDate, "yyMMdd", null);
-							dValue.ToString();
+							DateTime.ParseExact(sNewDate, "yyMMdd", null);
 							if (sOldName != sNewName || sOldDate != sNewDate)
 								{
 								poomOL.editAppointmentItem(sOldName, "", sNewName, sNewDate);
@@ -4451,11 +4446,9 @@ namespace AvtoService
 				return fRet;
 				}
 
-			DateTime dValue;
 			try
 				{
-				dValue = DateTime.ParseExact(sDate, "yyMMdd", null);
-				dValue.ToString();
+				DateTime.ParseExact(sDate, "yyMMdd", null);
 				if (mfOutlookDLL)
 					{
 					POOM poomOL = new POOM();
@@ -4474,13 +4467,10 @@ namespace AvtoService
 			{
 			bool fRet = false;
 
-			DateTime dValue;
 			try
 				{
-				dValue = DateTime.ParseExact(sOldDate, "yyMMdd", null);
-				dValue.ToString();
-				dValue = DateTime.ParseExact(sNewDate, "yyMMdd", null);
-				dValue.ToString();
+				DateTime.ParseExact(sOldDate, "yyMMdd", null);
+				DateTime.ParseExact(sNewDate, "yyMMdd", null);
 				if (mfOutlookDLL)
 					{
 					POOM poomOL = new POOM();
@@ -4510,7 +4500,7 @@ namespace AvtoService
 				// value.
 				if (sDate.Length > 0)
 					{
-					DateTime dValue = DateTime.ParseExact(sDate, "yyMMdd", null);
+					DateTime.ParseExact(sDate, "yyMMdd", null);
 					}
 				if (mfOutlookDLL)
 					{
