@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using AvtoService;
 using OutlookPOOM;
 
 
@@ -82,10 +81,7 @@ namespace AvtoService
                 newAppointment = (Appointment)poicAppointmentCollection.Add();
                 newAppointment.Subject = sSubject;
 
-                DateTime x = System.DateTime.ParseExact(sDate, "yyMMdd", null);
-                newAppointment.Start = x.ToOADate();  
-                // Assigns the same parsed date again, so Start ends up as the given day at
-                // midnight.
+                // Start is the given day at midnight.
                 newAppointment.Start = System.DateTime.ParseExact(sDate, "yyMMdd", null).ToOADate();  
                 // All-day and free so the entry marks the day without blocking time; the category
                 // tags it for the lookups below.
@@ -147,8 +143,7 @@ namespace AvtoService
                 vAppointment.Subject = sNewSubject;
                 // Not inside a try, so a malformed sNewDate throws to the caller after a match is
                 // found.
-                DateTime x = System.DateTime.ParseExact(sNewDate, "yyMMdd", null);
-                vAppointment.Start = x.ToOADate();
+                vAppointment.Start = System.DateTime.ParseExact(sNewDate, "yyMMdd", null).ToOADate();
 
                 // Save changes in the collection.
                 vAppointment.Save();
