@@ -991,8 +991,8 @@ namespace AvtoService
 
 			// The remaining fuel is recorded only on refuelling events (category "a1"). Other
 			// categories get false and nothing is changed.
-			string sID1 = objArt.Attributes["id"].Value.ToString();
-			if (sID1 != "a1")
+			string sArtID = objArt.Attributes["id"].Value.ToString();
+			if (sArtID != "a1")
 				{
 				return false;
 				}
