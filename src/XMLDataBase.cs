@@ -1553,10 +1553,6 @@ namespace AvtoService
 				sSum = iSum.ToString();
 				}
 			catch {}
-			if (iSum > 0)
-				{
-				sSum = iSum.ToString();
-				}
 			
 			return sSum;
 			}
