@@ -116,11 +116,11 @@ namespace AvtoService{
 			// cells of 240/6=40 by 239/5=47.
 			oneButWidth = mPanel.Width/bNumOfCols;
 			oneButHeight = mPanel.Height/bNumOfRows;
-			Bitmap map = new Bitmap(mPanel.Width,mPanel.Height);
 			// A full redraw is drawn into an off-screen bitmap and copied in one step. A pressed
 			// key is drawn bold with a red outline, clipped to the rectangle MouseDown
 			// invalidated.
 			if(mbButX == 255 && mbButY == 255){
+				Bitmap map = new Bitmap(mPanel.Width,mPanel.Height);
 				using(Graphics g = Graphics.FromImage(map))
 				{
 					Color c = SystemColors.Window;
@@ -179,7 +179,6 @@ namespace AvtoService{
 					ft.Dispose();
 					_labelBrush.Dispose();
 					_redPen.Dispose();
-					map.Dispose();
 				}
 			}
 		}
